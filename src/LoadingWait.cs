@@ -1,0 +1,37 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingWait : MonoBehaviour
+{
+
+    // happens when the player presses the play button
+    private bool playing;
+    public GameObject CarSelection;
+
+
+    //opens the da car/bike selection page after the animation has finished
+    private void OnEnable()
+    {
+        StartCoroutine(Wait());
+        playing = false;
+    }
+
+    private void Update()
+    {
+        if (playing)
+        {
+            CarSelection.SetActive(true);
+            // Deactivating this object also stops its coroutine.
+            transform.gameObject.SetActive(false);
+        }
+    }
+
+    public IEnumerator Wait()
+    {
+        yield return new WaitForSeconds(6);
+        playing = true;
+        transform.GetComponent<Animator>().enabled = true;
+    }
+}
