@@ -44,7 +44,23 @@ public class Parking : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        // Once all four wheels are inside, the spot's message coroutines run a single time.
+        if (FrontLeft && FrontRight && RearLeft && RearRight && !Success)
+        {
+            Success = true;
+            if (successcounter1)
+            {
+                StartCoroutine(P1false());
+            }
+            if (successcounter2)
+            {
+                StartCoroutine(P2false());
+            }
+            if (successcounter3)
+            {
+                StartCoroutine(parkme());
+            }
+        }
     }
 
     /// <summary>

@@ -320,11 +320,11 @@ public class UI_Manager : MonoBehaviour
 
     public void More2()
     {
-        Application.OpenURL("https:# play.google.com/store/apps/details?id=com.cyrodor.Reckless.Gunner_the_criminal_chop");
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.cyrodor.Reckless.Gunner_the_criminal_chop");
     }
     public void More3()
     {
-        Application.OpenURL("https:# play.google.com/store/apps/details?id=com.cyrodor.GrandTheftTruck.Missionmansi");
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.cyrodor.GrandTheftTruck.Missionmansi");
     }
 
 
