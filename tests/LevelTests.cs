@@ -389,20 +389,36 @@ public class LevelTests : SceneTest
         Engine.Frame();
         Assert.Equal(car.CarPos.transform.position, car.transform.position);
         Assert.True(stand.enabled && changer.enabled);
-        Engine.Run(5f);
+        float now = 0;
+        void At(float seconds)
+        {
+            Engine.Run(seconds - now);
+            now = seconds;
+        }
+        At(4.5f);
+        Assert.False(car.Tire1.activeSelf || changer.GetBool("Changebool1"));
+        At(5.5f);
         Assert.True(car.Tire1.activeSelf && changer.GetBool("Changebool1"));
-        Assert.False(car.TireCar.activeSelf || changer.GetBool("Changebool2"));
-        Engine.Run(7f);
+        Assert.False(car.TireCar.activeSelf);
+        At(11.5f);
+        Assert.False(changer.GetBool("Changebool2"));
+        At(12.5f);
         Assert.True(changer.GetBool("Changebool2"));
-        Engine.Run(9f);
+        At(20.5f);
+        Assert.False(car.TireCar.activeSelf || changer.GetBool("Changebool3"));
+        At(21.5f);
         Assert.True(car.TireCar.activeSelf && changer.GetBool("Changebool3"));
-        Assert.False(car.Tire1.activeSelf || car.Controls.activeSelf);
-        Engine.Run(5f);
+        Assert.False(car.Tire1.activeSelf);
+        At(25.5f);
+        Assert.False(car.Controls.activeSelf || car.gopark.activeSelf);
+        At(26.5f);
         Assert.True(car.Controls.activeSelf && car.gopark.activeSelf && stand.GetBool("TireChange"));
         Assert.False(car.TireShop1.activeSelf);
-        Engine.Run(3f);
+        At(28.5f);
+        Assert.True(car.gopark.activeSelf);
+        At(30.5f);
         Assert.False(car.gopark.activeSelf || car.rain.activeSelf);
-        Engine.Run(2f);
+        At(31.5f);
         Assert.True(car.rain.activeSelf);
         car.gameObject.SendMessage("OnTriggerEnter", Add<Collider>("TireRain"));
         Assert.False(car.rain.activeSelf);
