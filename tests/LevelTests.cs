@@ -416,8 +416,10 @@ public class LevelTests : SceneTest
         Assert.False(car.TireShop1.activeSelf);
         At(28.5f);
         Assert.True(car.gopark.activeSelf);
+        At(29.5f);
+        Assert.False(car.gopark.activeSelf);
         At(30.5f);
-        Assert.False(car.gopark.activeSelf || car.rain.activeSelf);
+        Assert.False(car.rain.activeSelf);
         At(31.5f);
         Assert.True(car.rain.activeSelf);
         car.gameObject.SendMessage("OnTriggerEnter", Add<Collider>("TireRain"));
