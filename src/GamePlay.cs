@@ -161,7 +161,7 @@ public class GamePlay : MonoBehaviour
     public void Locker()
     {
 
-        // Button i stands for level i+1 but reads key "Level"+(i+2). For example, i=0 checks
+        // Button i stands for level i+2, as level 1 has no lock, and reads "Level"+(i+2). i=0 checks
         // "Level2". Any non-empty value counts as unlocked. LockedLevels must be at least as long
         // as Levels.
         for (int i = 0; i < Levels.Length; i++)

@@ -13,9 +13,8 @@ public partial class smothlyfollowcam : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
-
-
+        // Car 0 is the first target, so previous at index 0 does not glide to the world origin.
+        targetPosition = Cars[CurrentActiveCarIndex].transform.position;
     }
 
     /// <summary>
@@ -65,6 +64,7 @@ public partial class smothlyfollowcam : MonoBehaviour
             t += Time.deltaTime;
             yield return null;
         }
+        transform.position = targetPosition;
     }
 
     IEnumerator PreviousObject()
@@ -84,17 +84,20 @@ public partial class smothlyfollowcam : MonoBehaviour
             t += Time.deltaTime;
             yield return null;
         }
+        transform.position = targetPosition;
     }
 
     public void next()
     {
         // The coroutine is started by name, so renaming MoveObject or PreviousObject breaks these
         // buttons without a compile error.
+        StopAllCoroutines();
         StartCoroutine("MoveObject");
     }
 
     public void previous()
     {
+        StopAllCoroutines();
         StartCoroutine("PreviousObject");
     }
 

@@ -205,6 +205,11 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Call(methodName));
 
+        public void StopAllCoroutines()
+        {
+            foreach (var r in Engine.routines.Where(r => r.owner == this)) r.done = true;
+        }
+
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.time + time));
 
         public static void print(object message) => Debug.Log(message);
