@@ -1,4 +1,4 @@
-// Scenes 1 and 2: jobs J14–J21, then the rules they rest on.
+// Scenes 1 and 2: one test a job, then the rules they rest on.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -60,7 +60,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J14_LevelSetupPlacesHeldVehiclesAndCountsDown()
+    public void LevelSetupPlacesHeldVehiclesAndCountsDown()
     {
         GamePlay.env = true;
         Time.timeScale = 0;
@@ -90,7 +90,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J15_PauseResumeRestartAndMainMenu()
+    public void PauseResumeRestartAndMainMenu()
     {
         Level();
         Play();
@@ -128,7 +128,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J16_LevelButtonsSkipAndHelp()
+    public void LevelButtonsSkipAndHelp()
     {
         Level("1");
         Play();
@@ -156,7 +156,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J17_WeatherAndLight()
+    public void WeatherAndLight()
     {
         Level();
         Play();
@@ -176,7 +176,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J18_EngineButtonAndSteeringModes()
+    public void EngineButtonAndSteeringModes()
     {
         Level();
         Play();
@@ -209,7 +209,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J19_BikeFirstAcrossWinsOnceAndBothVehiclesStayHeld()
+    public void BikeFirstAcrossWinsOnceAndBothVehiclesStayHeld()
     {
         FinishLines();
         gp.countdown();
@@ -266,7 +266,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J20_FourWheelsInsideParkTheCar()
+    public void FourWheelsInsideParkTheCar()
     {
         PlayerPrefs.SetString("Level", "2");
         var lot = Add<ParkingLot>("Lot");
@@ -335,7 +335,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J20_ParkingSpotRunsItsMessagesOnceAllWheelsAreIn()
+    public void ParkingSpotRunsItsMessagesOnceAllWheelsAreIn()
     {
         var spot = ParkingSpot(true, false, false);
         Tyres(spot, "OnTriggerStay", "WheelFL", "WheelFR", "WheelRL");
@@ -369,7 +369,7 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void J21_TireShopSwapsTheTiresThenSendsTheCarOn()
+    public void TireShopSwapsTheTiresThenSendsTheCarOn()
     {
         var car = Add<TireShop>("Car");
         car.gameObject.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);

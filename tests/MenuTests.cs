@@ -1,4 +1,4 @@
-// Scene 0: jobs J1–J13, then the rules they rest on.
+// Scene 0: one test a job, then the rules they rest on.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -52,7 +52,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J1_HoldDrainsFillAndAlphaThenShowsLoadingScreen()
+    public void HoldDrainsFillAndAlphaThenShowsLoadingScreen()
     {
         var hold = Hold();
         hold.Down();
@@ -68,7 +68,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J1_AfterMainMenuHoldIsSkippedOnce()
+    public void AfterMainMenuHoldIsSkippedOnce()
     {
         PlayerPrefs.SetString("Hold", "no");
         var hold = Hold();
@@ -78,7 +78,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J2_LoadingBarFillsThenOpensMenuWithOneInterstitial()
+    public void LoadingBarFillsThenOpensMenuWithOneInterstitial()
     {
         var loading = Add<LoadingWait1>("Loading");
         loading.full = Add<Image>("Bar");
@@ -98,7 +98,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J3_IntroWaitsSixSecondsThenShowsCarSelection()
+    public void IntroWaitsSixSecondsThenShowsCarSelection()
     {
         var wait = Add<LoadingWait>("Intro");
         var animator = wait.gameObject.AddComponent<Animator>();
@@ -113,7 +113,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J4_MenuStartSetsFirstRunPrefsAndShowsSavedState()
+    public void MenuStartSetsFirstRunPrefsAndShowsSavedState()
     {
         PlayerPrefs.SetInt("SelectedVehicle", 1);
         PlayerPrefs.SetInt("Score", 300);
@@ -130,7 +130,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J5_BrowsingStepsStopsAtTheEndsAndShowsOnlyThePickedType()
+    public void BrowsingStepsStopsAtTheEndsAndShowsOnlyThePickedType()
     {
         Menu();
         ui.CarsSelect();
@@ -157,7 +157,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J6_BuyingAVehicleThenSelectingIt()
+    public void BuyingAVehicleThenSelectingIt()
     {
         PlayerPrefs.SetInt("Score", 1500);
         Menu();
@@ -177,7 +177,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J7_AdRewardOnlineAndAdButtons()
+    public void AdRewardOnlineAndAdButtons()
     {
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Menu();
@@ -191,7 +191,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J8_LevelButtonShowsOnlyOnceItsKeyIsSet()
+    public void LevelButtonShowsOnlyOnceItsKeyIsSet()
     {
         PlayerPrefs.SetString("Level3", "unlocked");
         Menu();
@@ -200,7 +200,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J9_ChoosingALevelLoadsTheBikeScene()
+    public void ChoosingALevelLoadsTheBikeScene()
     {
         int loaded = -1;
         SceneManager.sceneLoaded += scene => loaded = scene.buildIndex;
@@ -219,7 +219,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J10_StoreLinksOpenAndExitQuits()
+    public void StoreLinksOpenAndExitQuits()
     {
         Menu();
         ui.RateUs();
@@ -235,7 +235,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J11_TrialIsSetByTheButtonAndClearedByTheMenu()
+    public void TrialIsSetByTheButtonAndClearedByTheMenu()
     {
         UI_Manager.Trialbool = true;
         Menu();
@@ -245,7 +245,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J12_ShowroomCameraGlidesToTheNextCarAndBack()
+    public void ShowroomCameraGlidesToTheNextCarAndBack()
     {
         var cam = Add<smothlyfollowcam>("Camera");
         cam.gameObject.AddComponent<Camera>();
@@ -269,7 +269,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void J13_ModelsSpinAboutTheirAxesEachFrame()
+    public void ModelsSpinAboutTheirAxesEachFrame()
     {
         var tilt = Quaternion.Euler(30, 0, 0);
         Transform Spinner<T>() where T : MonoBehaviour, new()
