@@ -51,7 +51,7 @@ public class GamePlay : MonoBehaviour
     public GameObject[] LevelCarPositions;
     public GameObject[] LevelBikePositions;
 
-    public UnityEngine.UI.Text goText;
+    public Text goText;
 
     /// <summary>
     /// The "Level" pref holds the level number as text, so level N turns on Levelsplay[N-1] and
@@ -145,7 +145,7 @@ public class GamePlay : MonoBehaviour
     public void Pause()
     {
         controls.SetActive(false);
-        GameObject.FindGameObjectWithTag("MainCamera").transform.GetComponent<RCC_Camera>().enabled = false;
+        GameObject.FindGameObjectWithTag("MainCamera").GetComponent<RCC_Camera>().enabled = false;
         // Child 3 of the object tagged "UI" is shown as the pause panel, so reordering that
         // object's children changes what appears.
         GameObject.FindGameObjectWithTag("UI").transform.GetChild(3).gameObject.SetActive(true);
@@ -184,7 +184,7 @@ public class GamePlay : MonoBehaviour
 
     private void focus()
     {
-        GameObject.FindGameObjectWithTag("MainCamera").transform.GetComponent<RCC_Camera>().enabled = true;
+        GameObject.FindGameObjectWithTag("MainCamera").GetComponent<RCC_Camera>().enabled = true;
     }
 
     public void Resume()
@@ -211,7 +211,7 @@ public class GamePlay : MonoBehaviour
 
     void res()
     {
-        SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 
     public void Restart()
@@ -227,7 +227,7 @@ public class GamePlay : MonoBehaviour
         Locker();
         // The clicked button's name is stored as the level, so level buttons must be named "1",
         // "2" and so on, since other code parses this value with int.Parse.
-        PlayerPrefs.SetString("Level", (EventSystem.current.currentSelectedGameObject.name));
+        PlayerPrefs.SetString("Level", EventSystem.current.currentSelectedGameObject.name);
         SceneManager.LoadScene(1);
     }
 
@@ -237,7 +237,7 @@ public class GamePlay : MonoBehaviour
     public void SaveSelectedLevelcar()
     {
         Locker();
-        PlayerPrefs.SetString("Level", (EventSystem.current.currentSelectedGameObject.name));
+        PlayerPrefs.SetString("Level", EventSystem.current.currentSelectedGameObject.name);
         SceneManager.LoadScene(2);
     }
 

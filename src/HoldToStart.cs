@@ -30,7 +30,7 @@ public class HoldToStart : MonoBehaviour
         {
             LoadingScreen.SetActive(true);
             PlayerPrefs.SetString("Hold", "Yes");
-            transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
         i = 1f;
         Pressed = false;
@@ -57,7 +57,7 @@ public class HoldToStart : MonoBehaviour
 
 
         LoadingScreen.SetActive(true);
-        transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
 
     }
 

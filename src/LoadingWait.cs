@@ -24,7 +24,7 @@ public class LoadingWait : MonoBehaviour
         {
             CarSelection.SetActive(true);
             // Deactivating this object also stops its coroutine.
-            transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
     }
 
@@ -32,6 +32,6 @@ public class LoadingWait : MonoBehaviour
     {
         yield return new WaitForSeconds(6);
         playing = true;
-        transform.GetComponent<Animator>().enabled = true;
+        GetComponent<Animator>().enabled = true;
     }
 }

@@ -16,7 +16,6 @@ public class LoadingWait1 : MonoBehaviour
     //opens the da car/bike selection page after the animation has finished
 
 
-    private int a;
     // happens when the player presses the play button
     private bool playing;
     private void OnEnable()
@@ -28,8 +27,7 @@ private void Update()
         // The fill grows per frame, not per second: about 334 frames, or roughly 5.6 s at 60 fps.
         // fillAmount clamps at 1, which lets the equality check be reached.
         full.fillAmount += .003f;
-        a = (int)(full.fillAmount * 100);
-        percentage.text = a.ToString();
+        percentage.text = ((int)(full.fillAmount * 100)).ToString();
 
         if (full.fillAmount ==1)
         {

@@ -15,7 +15,6 @@ public class LoadingWait2 : MonoBehaviour
 
 
 
-    private int a;
     // happens when the player presses the play button
     private bool playing;
     private void OnEnable()
@@ -26,8 +25,7 @@ public class LoadingWait2 : MonoBehaviour
         // The fill grows by 0.004 per frame: 250 frames, or roughly 4.2 s at 60 fps. It clamps at
         // 1.
         full.fillAmount += .004f;
-        a = (int)(full.fillAmount * 100);
-        percentage.text = a.ToString();
+        percentage.text = ((int)(full.fillAmount * 100)).ToString();
 
         if (full.fillAmount == 1)
         {

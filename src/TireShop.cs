@@ -47,7 +47,7 @@ public class TireShop : MonoBehaviour
 {
         if (other.gameObject.name == "TirePoint")
         {
-            this.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+            GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
             Controls.SetActive(false);
             TireShop1.SetActive(true);
             StartCoroutine(position());
@@ -112,8 +112,8 @@ public class TireShop : MonoBehaviour
         // collision callback.
         yield return new WaitForSeconds(0f);
         tirepoint.SetActive(false);
-        this.transform.position = CarPos.transform.position;
-        this.transform.rotation = CarPos.transform.rotation;
+        transform.position = CarPos.transform.position;
+        transform.rotation = CarPos.transform.rotation;
         
 
     }

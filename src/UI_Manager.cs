@@ -137,18 +137,18 @@ public class UI_Manager : MonoBehaviour
         {
             if (i != CurrentActiveCarIndex)
             {
-                Cars[i].gameObject.SetActive(false);
-                Bikes[i].gameObject.SetActive(false);
+                Cars[i].SetActive(false);
+                Bikes[i].SetActive(false);
             }
         }
 
         if (car)
         {
-            Cars[CurrentActiveCarIndex].gameObject.SetActive(true);
+            Cars[CurrentActiveCarIndex].SetActive(true);
         }
         if (bike)
         {
-            Bikes[CurrentActiveCarIndex].gameObject.SetActive(true);
+            Bikes[CurrentActiveCarIndex].SetActive(true);
         }
     }
 
@@ -164,12 +164,12 @@ public class UI_Manager : MonoBehaviour
         {
             SelectButton.transform.Find("Text").GetComponent<Text>().text = "Select";
             SelectButton.GetComponent<Image>().sprite = Selectb;
-            LockIcon.gameObject.SetActive(false);
+            LockIcon.SetActive(false);
         }
         //watch ad to unlock for cars 2,3
         for (int i = 1; i < Cars.Length; i++)
         {
-            if (CurrentActiveCarIndex == i && PlayerPrefs.GetString("Vehicle" + (i)) == string.Empty)
+            if (CurrentActiveCarIndex == i && PlayerPrefs.GetString("Vehicle" + i) == string.Empty)
             {
                 // SaveSelectedVehicleAndAds branches on this exact label text, so changing
                 // "Select" or this wording changes what the button does.
@@ -177,17 +177,17 @@ public class UI_Manager : MonoBehaviour
                 SelectButton.GetComponent<Image>().sprite = wachadd;
                 // carPrice is indexed by vehicle index, so it must cover every index in Cars.
                 carcost.text = carPrice[CurrentActiveCarIndex].ToString();
-                LockIcon.gameObject.SetActive(true);
+                LockIcon.SetActive(true);
             }
         }
         ////use the selected setting
         for (int i = 1; i < Cars.Length; i++)
         {
-            if (CurrentActiveCarIndex == i && PlayerPrefs.GetString("Vehicle" + (i)) != string.Empty)
+            if (CurrentActiveCarIndex == i && PlayerPrefs.GetString("Vehicle" + i) != string.Empty)
             {
                 SelectButton.transform.Find("Text").GetComponent<Text>().text = "Select";
                 SelectButton.GetComponent<Image>().sprite = Selectb;
-                LockIcon.gameObject.SetActive(false);
+                LockIcon.SetActive(false);
             }
         }
 
@@ -249,14 +249,14 @@ public class UI_Manager : MonoBehaviour
         if (SelectButton.transform.Find("Text").GetComponent<Text>().text == "Select")
         {
             // GamePlay reads this index to pick which car or bike to spawn.
-            PlayerPrefs.SetInt("SelectedVehicle", (CurrentActiveCarIndex));
+            PlayerPrefs.SetInt("SelectedVehicle", CurrentActiveCarIndex);
                 CarsSelection.SetActive(false);
                 LevelSelection.SetActive(true);
 
         }
         else if (PlayerPrefs.GetInt("Score") >= carPrice[CurrentActiveCarIndex])
         {
-            PlayerPrefs.SetInt("Score", (PlayerPrefs.GetInt("Score")) - carPrice[CurrentActiveCarIndex]);
+            PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score") - carPrice[CurrentActiveCarIndex]);
             PlayerPrefs.SetString("Vehicle" + CurrentActiveCarIndex, "Unlocked");
             CarsLocker();
         }
@@ -290,7 +290,7 @@ public class UI_Manager : MonoBehaviour
     {
 
         // Must be the level number, because GamePlay parses it with int.Parse.
-        PlayerPrefs.SetString("Level", (EventSystem.current.currentSelectedGameObject.name));
+        PlayerPrefs.SetString("Level", EventSystem.current.currentSelectedGameObject.name);
         LevelSelection.SetActive(false);
         LoadingScreen.SetActive(true);
         ADManager.ShowInterstitial();

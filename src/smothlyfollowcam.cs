@@ -57,10 +57,9 @@ public partial class smothlyfollowcam : MonoBehaviour
         while (t <= MOVEMENT_TIME)
         {
 
-            float i = t / (MOVEMENT_TIME);
-            transform.position = Vector3.Lerp(startPosition, targetPosition, i);
+            transform.position = Vector3.Lerp(startPosition, targetPosition, t / MOVEMENT_TIME);
 
-            GetComponent<Camera>().transform.rotation = (Cars[CurrentActiveCarIndex].gameObject.GetComponent<Camera>()).transform.rotation;
+            GetComponent<Camera>().transform.rotation = Cars[CurrentActiveCarIndex].GetComponent<Camera>().transform.rotation;
             t += Time.deltaTime;
             yield return null;
         }
@@ -77,10 +76,9 @@ public partial class smothlyfollowcam : MonoBehaviour
         while (t <= MOVEMENT_TIME)
         {
 
-            float i = t / (MOVEMENT_TIME);
-            transform.position = Vector3.Lerp(startPosition, targetPosition, i);
+            transform.position = Vector3.Lerp(startPosition, targetPosition, t / MOVEMENT_TIME);
 
-            GetComponent<Camera>().transform.rotation = (Cars[CurrentActiveCarIndex].gameObject.GetComponent<Camera>()).transform.rotation;
+            GetComponent<Camera>().transform.rotation = Cars[CurrentActiveCarIndex].GetComponent<Camera>().transform.rotation;
             t += Time.deltaTime;
             yield return null;
         }
