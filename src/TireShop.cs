@@ -47,7 +47,7 @@ public class TireShop : MonoBehaviour
 {
         if (other.gameObject.name == "TirePoint")
         {
-            GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 0);
+            GetComponent<Rigidbody>().velocity = Vector3.zero;
             Controls.SetActive(false);
             TireShop1.SetActive(true);
             StartCoroutine(position());
