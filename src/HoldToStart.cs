@@ -44,7 +44,7 @@ public class HoldToStart : MonoBehaviour
     /// Each step takes 0.02 off both alpha and fill, so about 50 steps go from 1 to 0. Each step
     /// waits at least one frame. The loop ends once fillAmount clamps at 0.
     /// </summary>
-    IEnumerator fillip()
+    IEnumerator Drain()
     {
 
         while (img.fillAmount > 0)
@@ -64,7 +64,7 @@ public class HoldToStart : MonoBehaviour
     public void Down()
     {
 
-        StartCoroutine(fillip());
+        StartCoroutine(Drain());
     }
 
 

@@ -6,7 +6,7 @@ public class ParkingLot : MonoBehaviour
 	public GameObject controls;
 	public Image progress;
 	public GameObject FullImage;
-	float CFS = 0;
+	float fill = 0;
 	public bool stay;
 	public bool exit;
 
@@ -17,11 +17,11 @@ public class ParkingLot : MonoBehaviour
 
 	void Update ()
 	{
-		progress.fillAmount = CFS;
-		if (CFS == 0) {
+		progress.fillAmount = fill;
+		if (fill == 0) {
 			FullImage.SetActive (false);
 		}
-		else if (CFS > 0) {
+		else if (fill > 0) {
 			FullImage.SetActive (true);
 		}
 		if (progress.fillAmount == 1) {
@@ -34,7 +34,7 @@ public class ParkingLot : MonoBehaviour
 			PlayerPrefs.SetInt ("Score", PlayerPrefs.GetInt ("Score") + 200);
 			TimeController.parktest = true;
 			// Resetting to 0 stops this block from repeating next frame.
-			CFS = 0;
+			fill = 0;
 			print("hello");
 			ADManager.GameplayAd();
 
@@ -46,32 +46,32 @@ public class ParkingLot : MonoBehaviour
 	void OnTriggerEnter (Collider col)
 	{
 		if (col.gameObject.name == "FL") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "FR") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "RR") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "RL") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 	}
 
 	void OnTriggerExit (Collider col)
 	{
 		if (col.gameObject.name == "FL") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "FR") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "RR") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "RL") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 	}
 }

@@ -8,7 +8,7 @@ public class ParkingLot1 : MonoBehaviour
 {
 	public Image progress;
 	public GameObject FullImage;
-	float CFS = 0;
+	float fill = 0;
 	public bool stay;
 	public bool exit;
 
@@ -19,14 +19,14 @@ public class ParkingLot1 : MonoBehaviour
 
 	void Update ()
 	{
-		progress.fillAmount = CFS;
-		if (CFS == 0) {
+		progress.fillAmount = fill;
+		if (fill == 0) {
 			FullImage.SetActive (false);
 		}
-		else if (CFS > 0) {
+		else if (fill > 0) {
 			FullImage.SetActive (true);
 		}
-		// Checked after the CFS branch, so at full progress the hide wins in the same frame.
+		// Checked after the fill branch, so at full progress the hide wins in the same frame.
 		if (progress.fillAmount == 1) {
 			FullImage.SetActive (false);
 			
@@ -35,32 +35,32 @@ public class ParkingLot1 : MonoBehaviour
 	void OnTriggerEnter (Collider col)
 	{
 		if (col.gameObject.name == "FL") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "FR") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "RR") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 		if (col.gameObject.name == "RL") {
-			CFS = CFS + 0.25f;
+			fill = fill + 0.25f;
 		}
 	}
 
 	void OnTriggerExit (Collider col)
 	{
 		if (col.gameObject.name == "FL") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "FR") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "RR") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 		if (col.gameObject.name == "RL") {
-			CFS = CFS - 0.25f;
+			fill = fill - 0.25f;
 		}
 	}
 }

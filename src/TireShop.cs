@@ -51,7 +51,7 @@ public class TireShop : MonoBehaviour
             Controls.SetActive(false);
             TireShop1.SetActive(true);
             StartCoroutine(position());
-            StartCoroutine(standa());
+            StartCoroutine(EnableAnimators());
             // Disabling the point stops its collider, so the car cannot start the sequence again
             // while parked.
             tirepoint.SetActive(false);
@@ -87,10 +87,10 @@ public class TireShop : MonoBehaviour
         stand.GetComponent<Animator>().SetBool("TireChange", true);
         TireShop1.SetActive(false);
         Controls.SetActive(true);
-        StartCoroutine(Gpark());
+        StartCoroutine(GoPark());
         StartCoroutine(raincontinue());
     }
-    IEnumerator Gpark()
+    IEnumerator GoPark()
     {
         gopark.SetActive(true);
         yield return new WaitForSeconds(3f);
@@ -117,7 +117,7 @@ public class TireShop : MonoBehaviour
         
 
     }
-    IEnumerator standa()
+    IEnumerator EnableAnimators()
     {
         yield return new WaitForSeconds(0f);
         stand.GetComponent<Animator>().enabled = true;

@@ -21,7 +21,7 @@ public partial class smothlyfollowcam : MonoBehaviour
     /// The index advances only while it is 3 or less, so it can reach 4. Cars needs at least 5
     /// entries.
     /// </summary>
-    private void Targetcars()
+    private void NextCar()
     {
         if (CurrentActiveCarIndex <= 3)
         {
@@ -51,7 +51,7 @@ public partial class smothlyfollowcam : MonoBehaviour
         Vector3 startPosition = transform.position;
         // At the last index the target is not updated, so the camera moves toward the previous
         // target.
-        Targetcars();
+        NextCar();
 
         float t = 0f;
         while (t <= MOVEMENT_TIME)
